@@ -42,14 +42,14 @@ namespace CustomThemes
 
             // Each property name under "locals" is one selectable language. Its value names the
             // folder under localization_ui.
-            foreach (JProperty SupportedLanguage in (IEnumerable<JToken>)((JObject)config)["locals"])
+            foreach (JProperty SupportedLanguage in config["locals"])
             {
                 ComboBox7.Items.Add(SupportedLanguage.Name.ToString());
             }
             // Setting the selection raises ComboBox7_SelectionChanged, which calls Localize().
             // That fills `localization` and the material lists, so this line must run before the
             // fallback message and the selection restore below, which both read `localization`.
-            ComboBox7.SelectedItem = (((JObject)config)["language"]).ToString();
+            ComboBox7.SelectedItem = config["language"].ToString();
 
             try
             {
@@ -61,13 +61,13 @@ namespace CustomThemes
                 // customTheme are, in order: roof, wall, crenellation, basement, ground, frame and
                 // flag. Button1_Click and the restore below depend on this order.
                 modConfig = JObject.Parse("{\"customTheme\":[\"" +
-                    ((JObject)config)["RoofMaterialPredefinedList"][0].ToString() +
-                    "\",\"" + ((JObject)config)["WallMaterialPredefinedList"][0].ToString() +
-                    "\",\"" + ((JObject)config)["CrenellationMaterialPredefinedList"][0].ToString() +
-                    "\",\"" + ((JObject)config)["BasementMaterialPredefinedList"][0].ToString() +
-                    "\",\"" + ((JObject)config)["GroundMaterialPredefinedList"][0].ToString() +
-                    "\",\"" + ((JObject)config)["FrameMaterialPredefinedList"][0].ToString() +
-                    "\",\"" + ((JObject)config)["FlagMaterialPredefinedList"][0].ToString() + "\"]}");
+                    config["RoofMaterialPredefinedList"][0].ToString() +
+                    "\",\"" + config["WallMaterialPredefinedList"][0].ToString() +
+                    "\",\"" + config["CrenellationMaterialPredefinedList"][0].ToString() +
+                    "\",\"" + config["BasementMaterialPredefinedList"][0].ToString() +
+                    "\",\"" + config["GroundMaterialPredefinedList"][0].ToString() +
+                    "\",\"" + config["FrameMaterialPredefinedList"][0].ToString() +
+                    "\",\"" + config["FlagMaterialPredefinedList"][0].ToString() + "\"]}");
 
                 FileStream fileCreate = File.Create(Environment.CurrentDirectory + "\\config\\mod_config.json");
                 fileCreate.Close();
@@ -103,10 +103,10 @@ namespace CustomThemes
 
         private void Localize()
         {
-            JObject localizationRaw = JObject.Parse(File.ReadAllText(Environment.CurrentDirectory + "\\config\\localization_ui\\" + ((JObject)config)["locals"][((JObject)config)["language"].ToString()].ToString() + "\\ui.json"));
+            JObject localizationRaw = JObject.Parse(File.ReadAllText(Environment.CurrentDirectory + "\\config\\localization_ui\\" + config["locals"][config["language"].ToString()].ToString() + "\\ui.json"));
             // Copies the raw key-to-text pairs first. The loop then adds the reverse entries. Add
             // throws if a display text repeats, or if it equals any key.
-            localization = ((JToken)JObject.FromObject(localizationRaw)).ToObject<Dictionary<string, string>>();
+            localization = JObject.FromObject(localizationRaw).ToObject<Dictionary<string, string>>();
             foreach (var KeyPair in localizationRaw)
             {
                 localization.Add(KeyPair.Value.ToString(), KeyPair.Key);
@@ -130,7 +130,7 @@ namespace CustomThemes
             // the first call it is -1, so nothing is selected.
             index = ComboBox1.SelectedIndex;
             ComboBox1.Items.Clear();
-            foreach (string comboboxItem in (JArray)((JObject)config)["RoofMaterialPredefinedList"])
+            foreach (string comboboxItem in (JArray)config["RoofMaterialPredefinedList"])
             {
                 ComboBox1.Items.Add(localization[comboboxItem]);
             }
@@ -139,7 +139,7 @@ namespace CustomThemes
 
             index = ComboBox2.SelectedIndex;
             ComboBox2.Items.Clear();
-            foreach (string comboboxItem in (JArray)((JObject)config)["WallMaterialPredefinedList"])
+            foreach (string comboboxItem in (JArray)config["WallMaterialPredefinedList"])
             {
                 ComboBox2.Items.Add(localization[comboboxItem]);
             }
@@ -148,7 +148,7 @@ namespace CustomThemes
 
             index = ComboBox3.SelectedIndex;
             ComboBox3.Items.Clear();
-            foreach (string comboboxItem in (JArray)((JObject)config)["CrenellationMaterialPredefinedList"])
+            foreach (string comboboxItem in (JArray)config["CrenellationMaterialPredefinedList"])
             {
                 ComboBox3.Items.Add(localization[comboboxItem]);
             }
@@ -157,7 +157,7 @@ namespace CustomThemes
 
             index = ComboBox4.SelectedIndex;
             ComboBox4.Items.Clear();
-            foreach (string comboboxItem in (JArray)((JObject)config)["BasementMaterialPredefinedList"])
+            foreach (string comboboxItem in (JArray)config["BasementMaterialPredefinedList"])
             {
                 ComboBox4.Items.Add(localization[comboboxItem]);
             }
@@ -166,7 +166,7 @@ namespace CustomThemes
 
             index = ComboBox5.SelectedIndex;
             ComboBox5.Items.Clear();
-            foreach (string comboboxItem in (JArray)((JObject)config)["GroundMaterialPredefinedList"])
+            foreach (string comboboxItem in (JArray)config["GroundMaterialPredefinedList"])
             {
                 ComboBox5.Items.Add(localization[comboboxItem]);
             }
@@ -175,7 +175,7 @@ namespace CustomThemes
 
             index = ComboBox6.SelectedIndex;
             ComboBox6.Items.Clear();
-            foreach (string comboboxItem in (JArray)((JObject)config)["FrameMaterialPredefinedList"])
+            foreach (string comboboxItem in (JArray)config["FrameMaterialPredefinedList"])
             {
                 ComboBox6.Items.Add(localization[comboboxItem]);
             }
@@ -184,7 +184,7 @@ namespace CustomThemes
 
             index = ComboBox8.SelectedIndex;
             ComboBox8.Items.Clear();
-            foreach (string comboboxItem in (JArray)((JObject)config)["FlagMaterialPredefinedList"])
+            foreach (string comboboxItem in (JArray)config["FlagMaterialPredefinedList"])
             {
                 ComboBox8.Items.Add(localization[comboboxItem]);
             }
@@ -215,7 +215,7 @@ namespace CustomThemes
             // The choice is saved right away, so the language survives a restart. Localize() reads
             // the in-memory value.
             config["language"] = ComboBox7.SelectedItem.ToString();
-            File.WriteAllText(Environment.CurrentDirectory + "\\config\\ui_config.json", ((JObject)config).ToString());
+            File.WriteAllText(Environment.CurrentDirectory + "\\config\\ui_config.json", config.ToString());
             Localize();
         }
     }
