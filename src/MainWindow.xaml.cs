@@ -34,9 +34,9 @@ namespace CustomThemes
                 // process ends with exit code 0.
                 config = JObject.Parse(File.ReadAllText(Environment.CurrentDirectory + "\\config\\ui_config.json"));
             }
-            catch (Exception exception)
+            catch (Exception)
             {
-                MessageBoxResult result = MessageBox.Show("ui_config.json was not found!" + Environment.NewLine + "Please reinstall the mod or download the mod manually to retrieve ui_config.json");
+                MessageBox.Show("ui_config.json was not found!" + Environment.NewLine + "Please reinstall the mod or download the mod manually to retrieve ui_config.json");
                 Environment.Exit(0);
             }
 
@@ -44,7 +44,7 @@ namespace CustomThemes
             // folder under localization_ui.
             foreach (JProperty SupportedLanguage in config["locals"])
             {
-                ComboBox7.Items.Add(SupportedLanguage.Name.ToString());
+                ComboBox7.Items.Add(SupportedLanguage.Name);
             }
             // Setting the selection raises ComboBox7_SelectionChanged, which calls Localize().
             // That fills `localization` and the material lists, so this line must run before the
@@ -55,7 +55,7 @@ namespace CustomThemes
             {
                 modConfig = JObject.Parse(File.ReadAllText(Environment.CurrentDirectory + "\\config\\mod_config.json"));
             }
-            catch(Exception exception)
+            catch(Exception)
             {
                 // The default theme uses the first entry of each predefined list. Slots 0..6 of
                 // customTheme are, in order: roof, wall, crenellation, basement, ground, frame and
@@ -74,7 +74,7 @@ namespace CustomThemes
                 File.WriteAllText(Environment.CurrentDirectory + "\\config\\mod_config.json", modConfig.ToString());
 
                 // Translated texts use the literal "/n" as their line-break marker.
-                MessageBoxResult result = MessageBox.Show(localization["mod_config_not_found"].ToString().Replace("/n", Environment.NewLine));
+                MessageBox.Show(localization["mod_config_not_found"].Replace("/n", Environment.NewLine));
             }
 
             try
@@ -207,7 +207,7 @@ namespace CustomThemes
             modConfig["customTheme"][6] = localization[ComboBox8.SelectedItem.ToString()];
             File.WriteAllText(Environment.CurrentDirectory + "\\config\\mod_config.json", modConfig.ToString());
 
-            MessageBoxResult result = MessageBox.Show(localization["apply_confirm_msg"].ToString().Replace("/n", Environment.NewLine));
+            MessageBox.Show(localization["apply_confirm_msg"].Replace("/n", Environment.NewLine));
         }
 
         private void ComboBox7_SelectionChanged(object sender, SelectionChangedEventArgs e)
