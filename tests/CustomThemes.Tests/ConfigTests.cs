@@ -21,7 +21,7 @@ namespace CustomThemes.Tests
             // Window_Loaded selects the saved language, which must be one of "locals".
             Assert.NotNull(config["locals"][config["language"].ToString()]);
 
-            foreach (JProperty language in (IEnumerable<JToken>)config["locals"])
+            foreach (JProperty language in config["locals"])
             {
                 JObject localizationRaw = JObject.Parse(File.ReadAllText(Path.Combine(configFolder, "localization_ui", language.Value.ToString(), "ui.json")));
                 // As in Localize(): Add throws if a text repeats or equals a key.
